@@ -1,0 +1,9 @@
+/// <summary>
+/// Ways a puzzle can close.
+/// </summary>
+public enum PuzzleCloseTypes
+{
+	Exit,
+	Fail,
+	Solve,
+}
