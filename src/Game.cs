@@ -289,8 +289,8 @@ public class Game : MonoBehaviour
                 {
                     Debug.Log(LOGGER_GAME +" Time has run out.");
                     State = state.EndMenu;
-                    Player.State = Player.States.Blocked;
                     Player.ExitPuzzle();
+                    Player.State = Player.States.Blocked;
                     Handle.HUD.gameObject.SetActive(false);
                     Handle.MainMenu.gameObject.SetActive(false);
                     Handle.EndMenu.gameObject.SetActive(true);

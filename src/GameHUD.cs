@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using Briletia.Extensions;
 
 public class GameHUD : MonoBehaviour
 {

@@ -215,7 +215,8 @@ public class Player : MonoBehaviour
         _currentPuzzle.OnPuzzleClosed -= ExitPuzzleAction;
         _currentPuzzle = null;
 
-        State = States.Walking;
+        if (State == States.PuzzleSolving)
+            State = States.Walking;
     }
 
     #region INTERNAL TYPES

@@ -14,6 +14,7 @@ public abstract class Puzzle : MonoBehaviour, I_Interactable
     [SerializeField] private Briletia.Sound.SoundEffect _failedSound = null;
 
     protected Player _player = null;
+    private bool _closing = false;
 
     private float _tintT = 0;
     private int _tintDirection = 1;
@@ -48,12 +49,18 @@ public abstract class Puzzle : MonoBehaviour, I_Interactable
 
     public void Solve()
     {
+        if (_closing)
+            return;
+
         _solvedSound.Play();
         Close(PuzzleCloseTypes.Solve);
     }
 
     public void Fail()
     {
+        if (_closing)
+            return;
+
         _failedSound.Play();
         Close(PuzzleCloseTypes.Fail);
     }
@@ -65,9 +72,10 @@ public abstract class Puzzle : MonoBehaviour, I_Interactable
     {
         Debug.LogFormat("Now closing puzzle '{0}'", name);
 
-        if (!IsOpen)
+        if (!IsOpen || _closing)
             return;
 
+        _closing = true;
         if (type == PuzzleCloseTypes.Fail)
         {
             Game.IncurComboPenalty();
@@ -86,12 +94,14 @@ public abstract class Puzzle : MonoBehaviour, I_Interactable
     private IEnumerator CloseRoutine(PuzzleCloseTypes type)
     {
         // Teardown waits one frame, so IsOpen stays true until then and an Open call in that frame
-        // is ignored; listeners hear OnPuzzleClosed only after the controls are hidden.
+        // is ignored, while a second Solve, Fail or Exit is dropped; listeners hear OnPuzzleClosed
+        // only after the controls are hidden.
         yield return null;
 
         _controlsParent.gameObject.SetActive(false);
         ClosePrompt();
         IsOpen = false;
+        _closing = false;
         OnPuzzleClosed?.Invoke(type);
     }
 

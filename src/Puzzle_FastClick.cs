@@ -1,4 +1,5 @@
 using UnityEngine;
+using Briletia.Extensions;
 // Press the alternating prompts fast, the fill bar shows how much time you have
 public class Puzzle_FastClick : Puzzle
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Briletia.Sound;
 using Briletia.Attributes;
+using Briletia.Extensions;
 
 // Slide a moving bar to a target before time runs out
 public class Puzzle_Swipe : Puzzle

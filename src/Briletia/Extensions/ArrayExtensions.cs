@@ -67,9 +67,8 @@ namespace Briletia.Extensions {
                 newIndex--; // <-- Don't ask me how I came up with this.
 
             // Ensure the new index is clamped within bounds
-            newIndex = Mathf.Clamp(newIndex, 0, Mathf.Max(0, list.Count - 1));
-            // The clamp uses the shortened list's count. Mathf.Max keeps the bound at 0 when the
-            // list held only this item.
+            newIndex = Mathf.Clamp(newIndex, 0, list.Count);
+            // The clamp uses the shortened list's count, so an index at or past the end appends.
             list.Insert(newIndex, item);
         }
 
@@ -95,7 +94,7 @@ namespace Briletia.Extensions {
             if (newIndex > oldIndex) newIndex--; // <-- Don't ask me how I came up with this.
             
             // Ensure the new index is clamped within bounds
-            newIndex = Mathf.Clamp(newIndex, 0, Mathf.Max(0,list.Count-1));
+            newIndex = Mathf.Clamp(newIndex, 0, list.Count);
             list.Insert(newIndex, item);
         }
 

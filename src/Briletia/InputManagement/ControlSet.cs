@@ -221,16 +221,16 @@ namespace Briletia.InputManagement
         #region Attributes
 
         [XmlAttribute(AttributeName = "name")]
-        public string Name { get; private set; }
+        public string Name { get; set; }
 
         [XmlAttribute(AttributeName = "deviceType")]
-        public InputDevices DeviceType { get; private set; }
+        public InputDevices DeviceType { get; set; }
 
         [XmlAttribute(AttributeName = "gamepadName")]
-        public string GamepadName { get; private set; }
+        public string GamepadName { get; set; }
 
         [XmlAttribute(AttributeName = "isCustom")]
-        public bool Custom { get; private set; }
+        public bool Custom { get; set; }
 
         [XmlIgnore]
         public int GamepadId { get; private set; }
@@ -261,16 +261,16 @@ namespace Briletia.InputManagement
         public class ButtonAction
         {
             [XmlAttribute(AttributeName = "action")]
-            public ButtonActions ActionType { get; private set; }
+            public ButtonActions ActionType { get; set; }
 
             [XmlAttribute(AttributeName = "inputType")]
-            public InputTypes InputType { get; private set; }
+            public InputTypes InputType { get; set; }
 
             [XmlAttribute(AttributeName = "key")]
-            public int Key { get; private set; }
+            public int Key { get; set; }
 
             [XmlAttribute(AttributeName = "altKey")]
-            public int AltKey { get; private set; }
+            public int AltKey { get; set; }
 
             public ButtonAction()
             {
@@ -305,7 +305,7 @@ namespace Briletia.InputManagement
         public abstract class AxisAction
         {
             [XmlAttribute(AttributeName = "action")]
-            public AxisActions ActionType { get; protected set; }
+            public AxisActions ActionType { get; set; }
 
             public AxisAction()
             {
@@ -323,19 +323,19 @@ namespace Briletia.InputManagement
         public class GamepadAxis : AxisAction
         {
             [XmlAttribute(AttributeName = "idX")]
-            public string IdX { get; private set; }
+            public string IdX { get; set; }
 
             [XmlAttribute(AttributeName = "idY")]
-            public string IdY { get; private set; }
+            public string IdY { get; set; }
 
             [XmlAttribute(AttributeName = "deadzone")]
-            public float Deadzone { get; private set; }
+            public float Deadzone { get; set; }
 
             [XmlAttribute(AttributeName = "invertX")]
-            public bool InvertX { get; private set; }
+            public bool InvertX { get; set; }
 
             [XmlAttribute(AttributeName = "invertY")]
-            public bool InvertY { get; private set; }
+            public bool InvertY { get; set; }
             
             public GamepadAxis() : base()
             {
@@ -363,16 +363,16 @@ namespace Briletia.InputManagement
         public class KeyboardAxis : AxisAction
         {
             [XmlAttribute(AttributeName = "keyUp")]
-            public KeyCode Up { get; private set; }
+            public KeyCode Up { get; set; }
 
             [XmlAttribute(AttributeName = "keyDown")]
-            public KeyCode Down { get; private set; }
+            public KeyCode Down { get; set; }
 
             [XmlAttribute(AttributeName = "keyLeft")]
-            public KeyCode Left { get; private set; }
+            public KeyCode Left { get; set; }
 
             [XmlAttribute(AttributeName = "keyRight")]
-            public KeyCode Right { get; private set; }
+            public KeyCode Right { get; set; }
             
             public KeyboardAxis() : base()
             {

@@ -12,6 +12,7 @@ namespace Briletia.InputManagement
         protected float _repeatDelay;
         protected T _lastValue;
         protected float _lastTimestamp;
+        protected bool _repeating;
 
         protected abstract float CurrentDelay { get; }
 
@@ -30,7 +31,7 @@ namespace Briletia.InputManagement
         /// <summary>
         /// Waiting on the first repeat uses the initial delay, later repeats use the repeat delay.
         /// </summary>
-        protected override float CurrentDelay { get { return (_lastValue == default(int) ? _initialDelay : _repeatDelay); } }
+        protected override float CurrentDelay { get { return (_repeating ? _repeatDelay : _initialDelay); } }
 
         public IntInputPoller(float delay) : base(delay)
         {
@@ -48,12 +49,14 @@ namespace Briletia.InputManagement
             if (value == default(int))
             {
                 _lastValue = 0;
+                _repeating = false;
                 return value;
             }
 
             // no previous value or enough time passed - store value and return
             if (_lastValue == default(int) || Time.time - _lastTimestamp > CurrentDelay)
             {
+                _repeating = _lastValue != default(int);
                 _lastTimestamp = Time.time;
                 _lastValue = value;
                 return value;
@@ -66,7 +69,7 @@ namespace Briletia.InputManagement
 
     public class FloatInputPoller : InputPoller<float>
     {
-        protected override float CurrentDelay { get { return (_lastValue == default(float) ? _initialDelay : _repeatDelay); } }
+        protected override float CurrentDelay { get { return (_repeating ? _repeatDelay : _initialDelay); } }
 
         public FloatInputPoller(float delay) : base(delay)
         {
@@ -84,12 +87,14 @@ namespace Briletia.InputManagement
             if (value == default(float))
             {
                 _lastValue = value;
+                _repeating = false;
                 return value;
             }
 
             // no previous value or enough time passed - store value and return
             if (_lastValue == default(float) || Time.time - _lastTimestamp > CurrentDelay)
             {
+                _repeating = _lastValue != default(float);
                 _lastTimestamp = Time.time;
                 _lastValue = value;
                 return value;
@@ -105,7 +110,7 @@ namespace Briletia.InputManagement
         /// Any non-zero component counts as input, so a small drift on one axis keeps the repeat
         /// timer running.
         /// </summary>
-        protected override float CurrentDelay { get { return (_lastValue == Vector2.zero ? _initialDelay : _repeatDelay); } }
+        protected override float CurrentDelay { get { return (_repeating ? _repeatDelay : _initialDelay); } }
 
         public Vector2InputPoller(float delay) : base(delay)
         {
@@ -123,12 +128,14 @@ namespace Briletia.InputManagement
             if (value == Vector2.zero)
             {
                 _lastValue = value;
+                _repeating = false;
                 return value;
             }
 
             // no previous value or enough time passed - store value and return
             if (_lastValue == Vector2.zero || Time.time - _lastTimestamp > CurrentDelay)
             {
+                _repeating = _lastValue != Vector2.zero;
                 _lastTimestamp = Time.time;
                 _lastValue = value;
                 return value;
