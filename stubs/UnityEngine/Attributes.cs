@@ -21,9 +21,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-
-		public HeaderAttribute(string header) => this.header = header;
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -33,13 +31,7 @@ namespace UnityEngine
 
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min, max;
-
-		public RangeAttribute(float min, float max)
-		{
-			this.min = min;
-			this.max = max;
-		}
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -58,9 +50,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type requiredComponent;
-
-		public RequireComponent(Type requiredComponent) => this.requiredComponent = requiredComponent;
+		public RequireComponent(Type requiredComponent) { }
 	}
 }
 
@@ -69,9 +59,7 @@ namespace UnityEngine.Serialization
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public sealed class FormerlySerializedAsAttribute : Attribute
 	{
-		public string oldName { get; }
-
-		public FormerlySerializedAsAttribute(string oldName) => this.oldName = oldName;
+		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }
 

@@ -22,9 +22,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object other) => other is Object obj ? this == obj : other is null && IsNull(this);
 		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().Name + ")";
-
-		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
 		/// <summary>
 		/// Clones the whole hierarchy of the original, inactive until its fields are copied, keeps
@@ -107,8 +104,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; }
 		public GameObject gameObject => this;
-
-		public GameObject() : this("New Game Object") { }
 
 		/// <summary>
 		/// A RectTransform among the component types replaces the Transform.
