@@ -37,8 +37,6 @@ namespace UnityEngine
 			foreach (var pair in map)
 				if (pair.Key is Component)
 					Serializer.CopyFields(pair.Key, pair.Value, map);
-			foreach (Object clone in map.Values)
-				Serializer.FillNulls(clone);
 			copy.SetActive(source.activeSelf);
 			return (T)map[original];
 		}
