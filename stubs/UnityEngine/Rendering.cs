@@ -1,7 +1,6 @@
 // Stand-in for Unity's engine: cameras, shaders, materials, renderers, sprites and textures (state only).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -103,27 +102,11 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
-
-		/// <summary>
-		/// The size from a PNG file's header.
-		/// </summary>
-		internal static Texture2D FromPng(string path)
-		{
-			byte[] header = new byte[24];
-			using (FileStream file = File.OpenRead(path))
-				file.ReadExactly(header);
-			return new Texture2D(BigEndian(header, 16), BigEndian(header, 20));
-		}
-
-		static int BigEndian(byte[] bytes, int offset) => bytes[offset] << 24 | bytes[offset + 1] << 16 | bytes[offset + 2] << 8 | bytes[offset + 3];
 	}
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
 	}
 
 	public class TextMesh : Component

@@ -53,10 +53,7 @@ namespace UnityEngine
 				return asset;
 			string extension = Path.GetExtension(file).ToLowerInvariant();
 			if (type.IsAssignableFrom(typeof(Sprite)) && extension == ".png")
-			{
-				Texture2D texture = Texture2D.FromPng(file);
-				asset = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-			}
+				asset = new Sprite();
 			else if (type.IsAssignableFrom(typeof(AudioClip)) && extension == ".wav")
 				asset = AudioClip.FromWav(file);
 			else if (type.IsAssignableFrom(typeof(TextAsset)) && TextExtensions.Contains(extension))
