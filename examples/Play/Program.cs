@@ -59,7 +59,10 @@ public static class Program
         foreach (Text Text in UnityEngine.Object.FindObjectsOfType<Text>())
             Console.WriteLine("Text " + Text.name + ": \"" + Text.text + "\" " + Text.color);
         foreach (Image Image in UnityEngine.Object.FindObjectsOfType<Image>())
-            Console.WriteLine("Image " + Image.name + ": " + (Image.sprite ? Image.sprite.name : "no sprite"));
+            Console.WriteLine("Image " + Image.name + ": " + (Image.sprite ? Image.sprite.name : "no sprite")
+                + ", z rotation " + Image.transform.localRotation.eulerAngles.z.ToString("0.0"));
+        if (Camera.main)
+            Console.WriteLine("Camera at " + Camera.main.transform.position);
 
         Player Player = UnityEngine.Object.FindObjectOfType<Player>();
         if (Player)
@@ -70,7 +73,22 @@ public static class Program
             SpriteRenderer Marker = Game.Handle.PuzzleMarkerParent.GetChildren()
                 .Select(t => t.GetComponent<SpriteRenderer>()).FirstOrDefault(m => m.sprite == Puzzle.Icon);
             Console.WriteLine("Puzzle " + Puzzle.name + " at " + Puzzle.transform.position + (Puzzle.IsOpen ? " (open)" : "")
-                + ", marker at " + (Marker ? Marker.transform.position.ToString() : "none"));
+                + ", marker at " + (Marker ? Marker.transform.position + " scale " + Marker.transform.localScale.x.ToString("0.00") : "none")
+                + ", tint " + Puzzle.GetComponent<MeshRenderer>().materials.Select(m => m.GetFloat("_TintEffect").ToString("0.00")).FirstOrDefault());
+            if (Puzzle.IsOpen)
+                PrintControls(Puzzle.transform, "  ");
+        }
+    }
+
+    static void PrintControls(Transform Parent, string Indent)
+    {
+        foreach (Transform Child in Parent.GetChildren().Where(c => c.gameObject.activeSelf))
+        {
+            SpriteRenderer Sprite = Child.GetComponent<SpriteRenderer>();
+            TextMesh TextMesh = Child.GetComponent<TextMesh>();
+            Console.WriteLine(Indent + Child.name + " x " + Child.localPosition.x.ToString("0.00") + " scale " + Child.localScale.x.ToString("0.00")
+                + (Sprite ? " " + Sprite.color : "") + (TextMesh ? " \"" + TextMesh.text + "\"" : ""));
+            PrintControls(Child, Indent + "  ");
         }
     }
 }
