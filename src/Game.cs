@@ -166,10 +166,14 @@ public class Game : MonoBehaviour
 
         Handle.HUD.gameObject.SetActive(false);
 
+        foreach (PuzzleLink Link in Handle.PuzzleLinks)
+        {
+            Destroy(Link.PuzzleMarker.gameObject);
+        }
         Handle.PuzzleLinks.Clear();
         // Destroy is deferred to the end of the frame, so the child count stays the same during
         // this loop and indexing by i reaches every marker.
-        for (int i = 0; i < Handle.PuzzleMarkerParent.childCount; i++)
+        for (int i = 0; Handle.PuzzleMarkerParent && i < Handle.PuzzleMarkerParent.childCount; i++)
         {
             Destroy(Handle.PuzzleMarkerParent.GetChild(i).gameObject);
         }
@@ -434,11 +438,18 @@ public class Game : MonoBehaviour
         Handle.WifeImage.sprite = playerHigherScore ? Handle.WifeGood : Handle.WifeBad;
 
         string Path = Application.dataPath + FILE_SAVE;
-        // Creates the Save folder under the data path when it is missing, so WriteAllText does not
-        // fail.
-        System.IO.Directory.CreateDirectory(Application.dataPath + "/Save/");
+        try
+        {
+            // Creates the Save folder under the data path when it is missing, so WriteAllText does not
+            // fail.
+            System.IO.Directory.CreateDirectory(Application.dataPath + "/Save/");
 
-        File.WriteAllText(Path, JsonUtility.ToJson(SaveFile));
+            File.WriteAllText(Path, JsonUtility.ToJson(SaveFile));
+        }
+        catch (System.Exception e)
+        {
+            Debug.LogError(LOGGER_GAME + "Couldn't save the score: " + e.Message);
+        }
     }
 
     public static SaveFile LoadHighscore()
@@ -485,7 +496,8 @@ public class Game : MonoBehaviour
 
     public void StartGame()
     {
-        StartCoroutine(RestartCo());
+        if (State != state.Restart)
+            StartCoroutine(RestartCo());
     }
 
     public void QuitGame()

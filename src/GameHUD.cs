@@ -39,7 +39,7 @@ public class GameHUD : MonoBehaviour
 	void Awake()
 	{
 		Handle = this;
-		_homeOMeterSprites = Resources.LoadAll<Sprite>($"Home-o-meter{Path.DirectorySeparatorChar}");        
+		_homeOMeterSprites = Resources.LoadAll<Sprite>("Home-o-meter/");        
 	}
 
 	public static void UpdateHUD() => Handle.UpdateDisplay();

@@ -96,7 +96,7 @@ public class Puzzle_Swipe : Puzzle
 				// The prompt the marker is heading toward grows while the other shrinks.
 				float inOutT = Briletia.Helpers.BriletiaMath.ApplyLerp(t, Briletia.Helpers.InterpolationTypes.Smoother);
 				float scale = Mathf.Lerp(_minScale, 1f, inOutT);
-				_leftPrompt.transform.localScale = Vector3.one * (1f - scale);
+				_leftPrompt.transform.localScale = Vector3.one * (1f + _minScale - scale);
 				_rightPrompt.transform.localScale = Vector3.one * scale;
 				
 				// EARLY

@@ -69,10 +69,3 @@ namespace UnityEngine.SceneManagement
 	{
 	}
 }
-
-namespace UnityEditor
-{
-	public static class EditorApplication
-	{
-	}
-}

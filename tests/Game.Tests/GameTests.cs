@@ -106,6 +106,27 @@ public class GameTests : TestHost
 	}
 
 	[Fact]
+	public void StartGame_TwiceDuringTheFadeOrWithNoMarkerParentPlaysOneRound()
+	{
+		Game.PuzzleMarkerParent = null;
+		Host.Frame();
+		Game.StartGame();
+		Host.Frame();
+		Game.StartGame();
+		Frames(400);
+		Game.GameTimer.Elapsed = Game.GameTimer.Duration;
+		Host.Frame();
+		Press(KeyCode.Return);
+		Frames(30);
+
+		Assert.Single(Object.FindObjectsOfType<Player>());
+		Assert.Equal(3, Object.FindObjectsOfType<Puzzle>().Length);
+		Assert.Equal(2, Logs.Count(l => l.Text.EndsWith("Init")));
+		Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name.StartsWith("PuzzleMarker"));
+		Assert.Equal(Player.States.Walking, Player.State);
+	}
+
+	[Fact]
 	public void PuzzleRoll_ActivatesInactivePuzzlesUpToTheCapWithBlinkAndPulsingMarkers()
 	{
 		Game.MaxConcurrentPuzzles = 2;
@@ -353,6 +374,27 @@ public class GameTests : TestHost
 		Assert.Equal("Highest Combo: 0", Game.EndMenuHighComboText.text);
 		Assert.Same(Game.WifeGood, Game.WifeImage.sprite);
 		Assert.Equal("{\"Highscore\":100,\"MaxComboLevel\":2}", File.ReadAllText(SavePath));
+	}
+
+	[Fact]
+	public void RoundEnd_WhereTheSaveCannotBeWrittenStillShowsTheResultsAndSaysSo()
+	{
+		Directory.CreateDirectory(SavePath);
+		try
+		{
+			StartRound();
+			Game.GameTimer.Elapsed = Game.GameTimer.Duration;
+			Host.Frame();
+		}
+		finally
+		{
+			Directory.Delete(SavePath);
+		}
+
+		Assert.True(Game.EndMenu.gameObject.activeSelf);
+		Assert.Equal("Score: 0", Game.EndMenuScoreText.text);
+		Assert.Single(Logs, l => l.Level == "Error");
+		Assert.True(Logged("Couldn't save the score"));
 	}
 
 	[Fact]

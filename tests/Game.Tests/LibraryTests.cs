@@ -70,6 +70,13 @@ public class LibraryTests : TestHost
 		positioner.SetSetting(2);
 		Assert.True(Logged("Can't load setting at index '2'"));
 		Assert.Equal(new Vector3(0, 5, 0), camera.transform.position);
+
+		var unsetFieldOfView = new CameraSetting(Vector3.zero, Quaternion.identity, -1);
+		positioner.SetSetting(unsetFieldOfView);
+		Assert.Equal(60, camera.GetComponent<Camera>().fieldOfView);
+		positioner.TransitionToSetting(unsetFieldOfView, 0.1f);
+		Frames(8);
+		Assert.Equal(60, camera.GetComponent<Camera>().fieldOfView);
 	}
 
 	[Fact]
@@ -214,13 +221,15 @@ public class LibraryTests : TestHost
 
 		var list = new List<string> { "a", "b", "c", "d" };
 		list.Move("a", 3);
-		Assert.Equal(new[] { "b", "c", "a", "d" }, list);
+		Assert.Equal(new[] { "b", "c", "d", "a" }, list);
 		list.Move(3, 0);
-		Assert.Equal(new[] { "d", "b", "c", "a" }, list);
+		Assert.Equal(new[] { "a", "b", "c", "d" }, list);
 		list.Move(0, 99);
-		Assert.Equal(new[] { "b", "c", "a", "d" }, list);
-		list.Move("b", 4);
-		Assert.Equal(new[] { "c", "a", "d", "b" }, list);
+		Assert.Equal(new[] { "b", "c", "d", "a" }, list);
+		list.Move("b", 1);
+		Assert.Equal(new[] { "c", "b", "d", "a" }, list);
+		list.Move(1, 2);
+		Assert.Equal(new[] { "c", "d", "b", "a" }, list);
 
 		Assert.Equal("a, b, c", letters.ToConcattedString());
 		Assert.Equal("a|b|c", letters.ToConcattedString('|', false));
@@ -230,7 +239,7 @@ public class LibraryTests : TestHost
 		list.Move(null, 0);
 		list.Move("z", 0);
 		list.Move(4, 0);
-		Assert.Equal(new[] { "c", "a", "d", "b" }, list);
+		Assert.Equal(new[] { "c", "d", "b", "a" }, list);
 		Assert.True(Logged("Unable to move item NULL."));
 		Assert.True(Logged("Unable to move item, not found in the list."));
 		Assert.True(Logged("Can't move item from index 4. Array size is 4."));
@@ -257,6 +266,9 @@ public class LibraryTests : TestHost
 		Assert.Equal(2, grid.GetColumnAmount());
 
 		grid.constraint = GridLayoutGroup.Constraint.Flexible;
+		grid.spacing = new Vector2(5, 5);
+		Assert.Equal(3, grid.GetColumnAmount());
+		Assert.Equal(2, grid.GetRowAmount());
 		grid.cellSize = Vector2.zero;
 		Assert.Equal(-1, grid.GetColumnAmount());
 	}

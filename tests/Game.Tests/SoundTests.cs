@@ -44,6 +44,38 @@ public class SoundTests : TestHost
 	}
 
 	[Fact]
+	public void PooledSource_RampsOnlyThePlayedPartAndCarriesNothingToItsNextSound()
+	{
+		var rising = JsonUtility.FromJson<SoundEffect>("{\"_type\": 10, \"_overridePitchModulation\": true, \"_pitchModulation\": \"Continuous\", \"_overrideTimeOffset\": true, \"_timeOffset\": 0.1}");
+		rising.Play();
+		AudioSource source = Assert.Single(Sources);
+		Frames(2);
+		Assert.InRange(source.pitch, 1.05f, 1.2f);
+		Frames(10);
+		rising.Play(null, new SoundEffect.CustomOverwrite { Pitch = 0.5f });
+		Frames(2);
+		Assert.Equal(0.5f, source.pitch);
+		Frames(15);
+
+		var spatial = JsonUtility.FromJson<SoundEffect>("{\"_type\": 10, \"_overridePanningMode\": true, \"_panningMode\": \"Spatial\"}");
+		var origin = new GameObject("Right").transform;
+		origin.position = new Vector3(10, 0, 0);
+		spatial.Play(origin);
+		spatial.Play(origin, new SoundEffect.CustomOverwrite { Pan = -0.5f });
+		Assert.Equal((1f, new Vector3(10, 0, 0)), (source.spatialBlend, source.transform.position));
+		Assert.Equal((0f, -0.5f), (Sources[1].spatialBlend, Sources[1].panStereo));
+		Frames(12);
+		Manager.Play(source.clip);
+		Assert.Equal((0f, Vector3.zero), (source.spatialBlend, source.transform.localPosition));
+
+		Manager.SoundMuted = true;
+		int played = Logs.Count(l => l.Text.Contains(" plays "));
+		rising.Play();
+		Manager.Play(source.clip);
+		Assert.Equal(played, Logs.Count(l => l.Text.Contains(" plays ")));
+	}
+
+	[Fact]
 	public void UnknownSound_LogsAnErrorAndPlaysNothing()
 	{
 		new SoundEffect().Play();

@@ -48,7 +48,7 @@ namespace Briletia.Cameras
 			if(_camera == null) _camera = GetComponent<Camera>();
 			transform.position = setting.position;
 			transform.rotation = setting.rotation;
-			_camera.fieldOfView = setting.fieldOfView;
+			if(setting.fieldOfView >= 0f) _camera.fieldOfView = setting.fieldOfView;
 		}
 
 		public void TransitionToSetting(int index, float duration, System.Action callback = null)
@@ -87,9 +87,8 @@ namespace Briletia.Cameras
 				t = BriletiaMath.ApplyLerp((Time.time-startTime)/duration, InterpolationTypes.Smoother);
 				transform.position = Vector3.Lerp(previousSetting.position, setting.position, t);
 				transform.rotation = Quaternion.Lerp(previousSetting.rotation, setting.rotation, t);
-				// Field of view is only interpolated while the camera's current value is not
-				// negative.
-				if(_camera.fieldOfView >= 0f) _camera.fieldOfView = Mathf.Lerp(previousSetting.fieldOfView, setting.fieldOfView, t);
+				// Field of view is only interpolated when the setting has one; -1 means unset.
+				if(setting.fieldOfView >= 0f) _camera.fieldOfView = Mathf.Lerp(previousSetting.fieldOfView, setting.fieldOfView, t);
 				yield return null;
 			}
 			while(t < 1f);

@@ -56,15 +56,7 @@ namespace Briletia.Extensions {
             if (oldIndex == newIndex)
                 return; // This is already the object we want.
 
-            // Moving from beginning to end:
-            // oldIndex = 0;
-            // newIndex = 6 => list.Count
-            // so, besides adjusting the index to ensure it is clamped within bounds, we must reduce it by 1 in this case to get the final index
-
             list.RemoveAt(oldIndex);
-            // After RemoveAt, every index above oldIndex has shifted down by one.
-            if (newIndex > oldIndex)
-                newIndex--; // <-- Don't ask me how I came up with this.
 
             // Ensure the new index is clamped within bounds
             newIndex = Mathf.Clamp(newIndex, 0, list.Count);
@@ -91,7 +83,6 @@ namespace Briletia.Extensions {
 
             T item = list[oldIndex];
             list.RemoveAt(oldIndex);
-            if (newIndex > oldIndex) newIndex--; // <-- Don't ask me how I came up with this.
             
             // Ensure the new index is clamped within bounds
             newIndex = Mathf.Clamp(newIndex, 0, list.Count);

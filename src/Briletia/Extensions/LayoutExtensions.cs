@@ -25,11 +25,11 @@ namespace Briletia.Extensions {
                 return -1;
             else {
                 float remainingWidth = (grid.transform as RectTransform).rect.width - grid.padding.left - grid.padding.right;
-                // Counts a cell only if width is still left after it. Width 100, no padding, cell
+                // Counts a cell if it still fits in the width left. Width 100, no padding, cell
                 // 30 and spacing 10 gives 2.
                 while (remainingWidth > 0) {
                     remainingWidth -= grid.cellSize.x;
-                    if(remainingWidth > 0) result++;
+                    if(remainingWidth >= 0) result++;
                     remainingWidth -= grid.spacing.x;
                 }
             }

@@ -52,7 +52,7 @@ namespace Briletia.InputManagement
         {
             // Only the first binding for an action is used; later duplicates in the file are
             // ignored.
-            var button = _buttonActions.FirstOrDefault(a => a.ActionType == action);
+            var button = _buttonActions?.FirstOrDefault(a => a.ActionType == action);
             if (button != null)
             {
                 return GetButtonInput(button);
@@ -71,7 +71,7 @@ namespace Briletia.InputManagement
         /// <returns>Returns a <c>Vector2</c> containing the value of the joysticks on both axis.</returns>
         public Vector2 GetAxis(AxisActions action)
         {
-            var axis = _axisActions.FirstOrDefault(a => a.ActionType == action);
+            var axis = _axisActions?.FirstOrDefault(a => a.ActionType == action);
             if (axis != null)
             {
                 return GetAxisInput(axis);

@@ -74,8 +74,7 @@ namespace Briletia.InputManagement
         /// <param name="playerIndex">The index of the player to clear the ControlSet from.</param>
         public void ClearPlayerSlot(int playerIndex)
         {
-            // Only the upper bound is checked; a negative index reaches the array and throws.
-            if (playerIndex >= MAX_PLAYERS)
+            if (playerIndex < 0 || playerIndex >= MAX_PLAYERS)
             {
                 BriletiaLogger.LogErrorFormat(this, "Can't clear ControlSet at playerIndex {0}.\nMax Index is {1}.", playerIndex, (MAX_PLAYERS - 1));
                 return;
@@ -105,7 +104,7 @@ namespace Briletia.InputManagement
         /// <returns>Returns a ControlSet instance, or null if the index is invalid.</returns>
         public ControlSet GetControlSet(int playerIndex)
         {
-            if (playerIndex >= MAX_PLAYERS)
+            if (playerIndex < 0 || playerIndex >= MAX_PLAYERS)
             {
                 BriletiaLogger.LogErrorFormat(this, "Can't get ControlSet for player at index {0}.\nMax Index is {1}.", playerIndex, (MAX_PLAYERS - 1));
                 return null;
@@ -123,7 +122,7 @@ namespace Briletia.InputManagement
         /// <returns>Returns a vector of the action state.</returns>
         public Vector2 GetAxisAction(int playerIndex, AxisActions action, bool sign = false)
         {
-            if (playerIndex >= MAX_PLAYERS)
+            if (playerIndex < 0 || playerIndex >= MAX_PLAYERS)
             {
                 BriletiaLogger.LogWarningFormat(this, "Can't get AxisAction for player {0}.\nMax Index is {1}.", playerIndex, (MAX_PLAYERS - 1));
                 return Vector2.zero;
@@ -153,7 +152,7 @@ namespace Briletia.InputManagement
         /// <param name="action">The action to get.</param>
         public bool GetButtonAction(int playerIndex, ButtonActions action)
         {
-            if (playerIndex >= MAX_PLAYERS)
+            if (playerIndex < 0 || playerIndex >= MAX_PLAYERS)
             {
                 BriletiaLogger.LogWarningFormat(this, "Can't get ButtonAction for player {0}.\nMax index is {1}.", playerIndex, (MAX_PLAYERS - 1));
                 return false;
@@ -205,7 +204,7 @@ namespace Briletia.InputManagement
 
         public KeyCode GetAnyButtonDown(int playerIndex)
         {
-            if (playerIndex >= MAX_PLAYERS)
+            if (playerIndex < 0 || playerIndex >= MAX_PLAYERS)
             {
                 BriletiaLogger.LogWarningFormat(this, "Can't get AnyButtonDown for player at index {0}.\nMax index is {1}.", playerIndex, (MAX_PLAYERS - 1));
                 return KeyCode.None;

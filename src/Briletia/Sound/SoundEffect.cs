@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEditor;
 
 namespace Briletia.Sound
 {
@@ -181,7 +180,7 @@ namespace Briletia.Sound
 							effect._endPitch :
 							Setting.EndPitch;
 
-						SourceReadyCallback += (AudioSource src) => SoundManager.Instance.ChangePitchOverTime(src, endPitch);
+						SourceReadyCallback += (AudioSource src) => { if (PitchModulation == PitchModulations.Continuous) SoundManager.Instance.ChangePitchOverTime(src, endPitch); };
 						break;
 
 					case PitchModulations.Random:
@@ -227,10 +226,11 @@ namespace Briletia.Sound
 
 				if (overwrite.Pan.HasValue)
 				{
-					// A fixed pan forces Fixed mode; any spatial callback added earlier still
-					// stays in SourceReadyCallback.
+					// A fixed pan forces Fixed mode with no spatial blend, unless one is overwritten
+					// below; any spatial callback added earlier still places the source.
 					PanningMode = PanningModes.Fixed;
 					Pan = (float)overwrite.Pan.Value;
+					SpatialBlend = 0f;
 				}
 
 				if (overwrite.SpatialBlend.HasValue)
@@ -238,8 +238,8 @@ namespace Briletia.Sound
 
 				if (overwrite.Pitch.HasValue)
 				{
-					// A fixed pitch forces Static mode, but a Continuous pitch callback added
-					// earlier stays registered and will still bend the pitch.
+					// A fixed pitch forces Static mode, so a Continuous pitch callback added
+					// earlier no longer bends the pitch.
 					PitchModulation = PitchModulations.Static;
 					Pitch = (float)overwrite.Pitch.Value;
 				}

@@ -68,8 +68,7 @@ namespace Briletia.Sound
 
 		public void Play(SoundEffect.Data effectData)
 		{
-			// This overload ignores SoundMuted; only the AudioClip overload checks it.
-			if (effectData.Setting == null) return;
+			if (effectData.Setting == null || SoundMuted) return;
 
 			AudioSource source = FirstFreeSource;
 
@@ -109,6 +108,11 @@ namespace Briletia.Sound
 
 			source.clip = sound;
 			source.volume = volume;
+			source.panStereo = 0f;
+			source.spatialBlend = 0f;
+			source.loop = false;
+			source.bypassEffects = false;
+			source.transform.localPosition = Vector3.zero;
 			// Example: a range of 0.1 gives a pitch between 0.9 and 1.1.
 			source.pitch = 1f + UnityEngine.Random.Range(-pitchShiftRange, pitchShiftRange);
 		
@@ -137,18 +141,18 @@ namespace Briletia.Sound
 		private IEnumerator PitchOverTimeRoutine(AudioSource source, float endPitch)
 		{
 			float startPitch = source.pitch;
+			float timeOffset = source.time;
 			// This measures from the start offset, so the ramp spans only the part of the clip
 			// that is actually played.
-			float clipLength = source.clip.length - source.time;
+			float clipLength = source.clip.length - timeOffset;
 
 			while (!source.isPlaying) yield return null;
 
 			float t = 0f;
-			while (t < 1f)
+			while (t < 1f && source.isPlaying)
 			{
-				// Example: a 4 s clip started at 1 s has clipLength 3, so at time 2.5 t is 0.83.
-				// Time is absolute, which makes t start at offset/clipLength.
-				t = source.time / clipLength;
+				// Example: a 4 s clip started at 1 s has clipLength 3, so at time 2.5 t is 0.5.
+				t = (source.time - timeOffset) / clipLength;
 				source.pitch = Mathf.Lerp(startPitch, endPitch, t);
 				
 				yield return null;
