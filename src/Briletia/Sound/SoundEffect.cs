@@ -210,13 +210,13 @@ namespace Briletia.Sound
 				: this(effect, origin)
 			{
 				if (overwrite.Volume.HasValue)
-					Volume = (float)overwrite.Volume.Value;
+					Volume = overwrite.Volume.Value;
 				
 				if (overwrite.Delay.HasValue)
-					Delay = (float)overwrite.Delay.Value;
+					Delay = overwrite.Delay.Value;
 				
 				if (overwrite.TimeOffset.HasValue)
-					TimeOffset = (float)overwrite.TimeOffset.Value;
+					TimeOffset = overwrite.TimeOffset.Value;
 
 				if (overwrite.Loop.HasValue)
 					Loop = overwrite.Loop.Value;
@@ -229,19 +229,19 @@ namespace Briletia.Sound
 					// A fixed pan forces Fixed mode with no spatial blend, unless one is overwritten
 					// below; any spatial callback added earlier still places the source.
 					PanningMode = PanningModes.Fixed;
-					Pan = (float)overwrite.Pan.Value;
+					Pan = overwrite.Pan.Value;
 					SpatialBlend = 0f;
 				}
 
 				if (overwrite.SpatialBlend.HasValue)
-					SpatialBlend = (float)overwrite.SpatialBlend.Value;
+					SpatialBlend = overwrite.SpatialBlend.Value;
 
 				if (overwrite.Pitch.HasValue)
 				{
 					// A fixed pitch forces Static mode, so a Continuous pitch callback added
 					// earlier no longer bends the pitch.
 					PitchModulation = PitchModulations.Static;
-					Pitch = (float)overwrite.Pitch.Value;
+					Pitch = overwrite.Pitch.Value;
 				}
 			}
 
@@ -280,9 +280,9 @@ namespace Briletia.Sound
 
 		public void Play()
 		{
-			// The cast picks the single-argument overload; a null origin gives centred stereo and
-			// places spatial sources at the manager's position.
-			Play((Transform)null);
+			// A null origin gives centred stereo and places spatial sources at the manager's
+			// position.
+			Play(null);
 		}
 		public void Play(Transform origin)
 		{
