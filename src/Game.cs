@@ -185,8 +185,6 @@ public class Game : MonoBehaviour
     /// </summary>
     public IEnumerator ScreenFadeCo(Color DestColor, float Duration)
     {
-        Color Current = FullscreenFade.color;
-
         float Elapsed = 0;
         while (Elapsed < Duration)
         {
@@ -278,8 +276,7 @@ public class Game : MonoBehaviour
                     // Pulsing scale over time
                     const float BaseScale = 0.75f;
                     const float ScaleFactor = 0.33f;
-                    float Speed = Time.time;
-                    float Sine = Mathf.Sin(Speed) * ScaleFactor;
+                    float Sine = Mathf.Sin(Time.time) * ScaleFactor;
                     // The scale swings between 0.75 × (1 − 0.33) ≈ 0.50 and 0.75 × 1.33 ≈ 1.00,
                     // with a period of about 6.28 seconds.
                     float Final = BaseScale + (BaseScale * Sine);

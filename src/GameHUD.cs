@@ -58,9 +58,8 @@ public class GameHUD : MonoBehaviour
 		// Handles spans that cross midnight: 22:00 to 6:00 gives -960 + 1440 = 480 minutes.
 		if(diff < 0) diff += 1440; // 1440 (total minuts in one day)
 
-		timer timer = Game.Handle.GameTimer;
 		// With 9:00 to 17:00 and progress 0.5, this gives 540 + 240 = 780, which is 13:00.
-		int currentClockTotal = _startTime.Total + Mathf.FloorToInt(timer.Progress * diff);
+		int currentClockTotal = _startTime.Total + Mathf.FloorToInt(Game.Handle.GameTimer.Progress * diff);
 
 		SetClock(new ClockTime(currentClockTotal));
 	}
