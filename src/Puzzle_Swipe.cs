@@ -66,7 +66,7 @@ public class Puzzle_Swipe : Puzzle
 
 				// The track is 4 units wide (MIN_X to MAX_X), so a size of 0.1 becomes 0.4 units,
 				// centred 0.2 in from each end.
-				float size = _sweetSpotSize * 4f;
+				float size = _sweetSpotSize * (MAX_X - MIN_X);
 				_sweetSpotLeft.SetLocalScale(Briletia.Extensions.Axes.X, size);
 				_sweetSpotRight.SetLocalScale(Briletia.Extensions.Axes.X, size);
 

@@ -22,7 +22,7 @@ namespace Briletia.InputManagement
         /// GAMEPAD_BUTTON_AMOUNT codes per gamepad; e.g. gamepad 2 with button 3 gives 330 + 2*20 +
         /// 3 = 373.
         /// </summary>
-        public const int FIRST_GAMEPAD_BUTTON = 330;
+        public const int FIRST_GAMEPAD_BUTTON = (int)KeyCode.JoystickButton0;
         public const int GAMEPAD_BUTTON_AMOUNT = 20;
         public const KeyCode KEYBOARD_FIRST = KeyCode.Backspace;
         public const KeyCode KEYBOARD_LAST = KeyCode.AltGr;
