@@ -95,11 +95,11 @@ public class Puzzle_FastClick : Puzzle
 
 		// The fill bar advances every frame whether or not a press happened; _autoFillSpeed is the
 		// fraction per second, so 0.2 fills in 5 seconds.
-		float y = Mathf.InverseLerp(FILL_START_X, FILL_TARGET_X, _fillSprite.transform.localPosition.x);
-		y = Mathf.Clamp01(y + _autoFillSpeed * Time.deltaTime);
-		float newY = Mathf.Lerp(FILL_START_X, FILL_TARGET_X, y);
-		_fillSprite.transform.SetLocalPosition(Briletia.Extensions.Axes.X, newY);
-		if(newY == FILL_TARGET_X)
+		float fill = Mathf.InverseLerp(FILL_START_X, FILL_TARGET_X, _fillSprite.transform.localPosition.x);
+		fill = Mathf.Clamp01(fill + _autoFillSpeed * Time.deltaTime);
+		float newFillX = Mathf.Lerp(FILL_START_X, FILL_TARGET_X, fill);
+		_fillSprite.transform.SetLocalPosition(Briletia.Extensions.Axes.X, newFillX);
+		if(newFillX == FILL_TARGET_X)
 		{
 			Fail();
 		}

@@ -124,8 +124,8 @@ public class Puzzle_Sort : Puzzle
 
 		Color GetRandomColor()
 		{
-			int randIcon = Random.Range(0, _sortColors.Length);
-			return _sortColors[randIcon];
+			int randColor = Random.Range(0, _sortColors.Length);
+			return _sortColors[randColor];
 		}
 
 		// Randomize sort color sprite

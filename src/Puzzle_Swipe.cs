@@ -104,11 +104,11 @@ public class Puzzle_Swipe : Puzzle
 				{
 						// A press counts only inside the sweet spot at the end the marker is
 						// moving toward.
-						bool clickRight = _direction > 0
+						bool inSweetSpotAhead = _direction > 0
 								? t >= 1f - _sweetSpotSize
 								: t <= 0f + _sweetSpotSize;
 
-						if(clickRight)
+						if(inSweetSpotAhead)
 						{
 								ChangeDirection(true);
 						}
@@ -116,8 +116,8 @@ public class Puzzle_Swipe : Puzzle
 						{
 								// A press inside the sweet spot just left behind is ignored; a
 								// press anywhere else fails.
-								bool tooEarly = t >= 1f - _sweetSpotSize || t <= 0f + _sweetSpotSize;
-								if(!tooEarly) Fail();
+								bool inSweetSpotBehind = t >= 1f - _sweetSpotSize || t <= 0f + _sweetSpotSize;
+								if(!inSweetSpotBehind) Fail();
 						}
 				}
 
