@@ -22,7 +22,7 @@ namespace Briletia.InputManagement
         public const int MAX_PLAYERS = 4;
         public const string GENERIC_INPUT_DEVICE = "generic";
         /// <summary>
-        /// Not referenced by the methods shown here.
+        /// Nothing in the library reads it.
         /// </summary>
         public const int MAX_GAMEPAD_INDEX = 8;
 
